@@ -124,6 +124,8 @@ public class JobTests : GameTest
     public void Death_AtADiedPoint_ShowsGameOver()
     {
         StartLevel2();
+        // Bounds too deep to kill him, so that only the DiedPoint can.
+        Levels.levelController.LevelBounds = new Bounds(Vector3.zero, new Vector3(24, 100));
         Run("click panel_ingame/btn_begin", "frames 150");
         Assert.Contains("PlayerDied", Output.ToString());
         Assert.True(UI.panel_gameover.gameObject.activeSelf);
