@@ -57,25 +57,33 @@ public static class MainScene
     }
 
     /// <summary>The object at the path under root, made with RectTransforms where missing.</summary>
-    static GameObject Path(GameObject root, string path, params Type[] components)
+    static void Path(GameObject root, string path, Type component)
     {
         var t = root.transform;
         foreach (var name in path.Split('/'))
             t = t.Find(name) ?? Child(t.gameObject, name, typeof(RectTransform)).transform;
-        foreach (var type in components)
-            t.gameObject.AddComponent(type);
-        return t.gameObject;
+        t.gameObject.AddComponent(component);
     }
 
     static GameObject BuildUI()
     {
         var ui = new GameObject("ui_main", typeof(RectTransform));
-        foreach (var button in new[] { "panel_start/btn_start", "panel_ingame/btn_begin", "panel_ingame/btn_retry", "panel_gameover/btn_retry", "panel_gameover/btn_home" })
-            Path(ui, button, typeof(Button));
-        Path(ui, "panel_ingame", typeof(Animator));
-        Path(ui, "panel_ingame/img_block", typeof(Image));
-        Path(ui, "panel_ingame/img_drag", typeof(Image)).SetActive(false);
-        Path(ui, "panel_ingame/panel_items/Scroll View/Viewport/Content/item_template", typeof(UIPlacableItem), typeof(LayoutElement));
+        // Later siblings are drawn over earlier ones: in a run, img_block covers the tray and Begin.
+        foreach (var (path, type) in new[]
+        {
+            ("panel_start/btn_start", typeof(Button)),
+            ("panel_ingame", typeof(Animator)),
+            ("panel_ingame/panel_items/Scroll View/Viewport/Content/item_template", typeof(UIPlacableItem)),
+            ("panel_ingame/panel_items/Scroll View/Viewport/Content/item_template", typeof(LayoutElement)),
+            ("panel_ingame/btn_begin", typeof(Button)),
+            ("panel_ingame/img_block", typeof(Image)),
+            ("panel_ingame/btn_retry", typeof(Button)),
+            ("panel_ingame/img_drag", typeof(Image)),
+            ("panel_gameover/btn_retry", typeof(Button)),
+            ("panel_gameover/btn_home", typeof(Button)),
+        })
+            Path(ui, path, type);
+        ui.transform.Find("panel_ingame/img_drag").gameObject.SetActive(false);
         ((RectTransform)ui.transform.Find("panel_ingame/panel_items/Scroll View")).sizeDelta = new Vector2(1920, 140);
         return ui;
     }

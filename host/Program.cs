@@ -44,9 +44,9 @@ public static class Program
         {
             case "click":
                 var button = UIManager.Instance.cs.transform.Find("ui_main/" + words[1]);
-                if (button == null || !button.gameObject.activeInHierarchy)
+                if (button == null || !button.gameObject.activeInHierarchy || Covered(button))
                 {
-                    Console.WriteLine("not on the screen: " + words[1]);
+                    Console.WriteLine("not clickable now: " + words[1]);
                     return;
                 }
                 button.GetComponent<Button>().onClick.Invoke();
@@ -84,8 +84,7 @@ public static class Program
     /// <summary>Pointer down at from, dragged to to and released there; the UI block stops it.</summary>
     static void Pointer(MonoBehaviour target, Vector2 from, Vector2 to)
     {
-        var block = UIManager.Instance.img_block;
-        if (target == null || !block.gameObject.activeInHierarchy || block.raycastTarget)
+        if (target == null || !UIManager.Instance.img_block.gameObject.activeInHierarchy || Covered(target.transform))
         {
             Console.WriteLine("nothing to drag there");
             return;
@@ -96,6 +95,21 @@ public static class Program
         Engine.Frame();
         ExecuteEvents.pointerUpHandler((IPointerUpHandler)target, new PointerEventData { position = to });
         Engine.Frame();
+    }
+
+    /// <summary>
+    /// Whether img_block, while a raycast target, takes the pointer first: it covers the scene and
+    /// what is drawn before it in its panel.
+    /// </summary>
+    static bool Covered(Transform t)
+    {
+        var block = UIManager.Instance.img_block.transform;
+        if (!block.gameObject.activeInHierarchy || !UIManager.Instance.img_block.raycastTarget)
+            return false;
+        while (t.parent != null && t.parent != block.parent)
+            t = t.parent;
+        var order = block.parent.Cast<Transform>().ToList();
+        return t.parent == null || order.IndexOf(t) < order.IndexOf(block);
     }
 
     static void Show()
@@ -112,6 +126,8 @@ public static class Program
             var sceneItem = PlacableManager.Instance.GetSceneItemByGUI(i);
             Console.WriteLine($"tray {i}: {(item.transform.localScale.x > 0 ? "shown" : "shrunk")}; {sceneItem.gameObject.name} at {sceneItem.transform.position}");
         }
+        var layers = levels.levelController.GetComponent<LayeredScenery>().layers.Select(l => $"{l.layerRoot.gameObject.name} at x {l.layerRoot.position.x:F2}");
+        Console.WriteLine("scenery: " + string.Join(", ", layers));
         var hero = levels.levelController.MainPlayer;
         if (hero)
         {
