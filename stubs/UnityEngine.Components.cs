@@ -62,7 +62,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Component
     {
-        public Sprite sprite;
         public int sortingOrder;
     }
 

@@ -54,8 +54,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public Vector2 position;
-        public bool used { get; private set; }
-        public void Use() => used = true;
+        public void Use() { }
     }
 
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
