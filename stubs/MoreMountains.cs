@@ -79,8 +79,10 @@ namespace MoreMountains.CorgiEngine
             var move = _speed * Time.deltaTime;
             float bottom = box.min.y + move.y;
             State.IsCollidingBelow = false;
-            foreach (var ground in SolidColliders())
+            foreach (var ground in Engine.Colliders())
             {
+                if (ground.isTrigger || ground.gameObject == gameObject)
+                    continue;
                 var g = ground.bounds;
                 if (_speed.y <= 0 && box.min.y >= g.max.y - 0.01f && bottom <= g.max.y
                     && box.min.x + move.x < g.max.x && g.min.x < box.max.x + move.x)
@@ -93,13 +95,6 @@ namespace MoreMountains.CorgiEngine
             }
             State.IsFalling = !State.IsCollidingBelow && _speed.y < 0;
             transform.position += (Vector3)move;
-        }
-
-        System.Collections.Generic.IEnumerable<BoxCollider2D> SolidColliders()
-        {
-            foreach (var go in Engine.Active())
-                if (go != gameObject && go.GetComponent<BoxCollider2D>() is BoxCollider2D c && !c.isTrigger)
-                    yield return c;
         }
     }
 

@@ -245,6 +245,8 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Active() => s_scene.Where(g => g.activeInHierarchy);
 
+        internal static List<BoxCollider2D> Colliders() => Active().SelectMany(g => g.m_components.OfType<BoxCollider2D>()).ToList();
+
         static bool Live(Component c) => c && c.gameObject.activeInHierarchy;
 
         internal static void Awaken(GameObject go)
@@ -320,7 +322,7 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            var colliders = Active().SelectMany(g => g.m_components.OfType<BoxCollider2D>()).ToList();
+            var colliders = Colliders();
             var touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
