@@ -134,7 +134,7 @@ public class PlacableManager
         {
             foreach (var i in m_config.levelConfig)
             {
-                if (i.level == level)
+                if (i != null && i.level == level)
                 {
                     InitWithItems(i.placables);
                     break;
@@ -200,7 +200,7 @@ public class PlacableManager
         {
             uiItemComponent.sprite = config.icon;
             uiItemComponent.Setup(config, sceneObj);
-            sceneObj.GetComponent<PlacableItem>().Setup(uiItemComponent);
+            sceneObj?.GetComponent<PlacableItem>().Setup(uiItemComponent);
         }
         
         // The guid equals the list index, e.g. 0, 1, 2 in add order.
@@ -208,7 +208,7 @@ public class PlacableManager
         var item = new PlacableEntity()
         {
             guid = guid,
-            sceneObj = sceneObj.GetComponent<PlacableItem>(),
+            sceneObj = sceneObj?.GetComponent<PlacableItem>(),
             uiObj = uiItemComponent,
         };
         m_placableEntities.Add(item);

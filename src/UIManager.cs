@@ -44,26 +44,26 @@ public class UIManager
 
     Camera m_camera;
     /// <summary>
-    /// Converts screen pixels to canvas units by width, e.g. reference width 1920 on a 960-pixel
-    /// screen gives 2.
+    /// Converts screen pixels to canvas units as the scaler matches: by width at 0, e.g. reference
+    /// width 1920 on a 960-pixel screen gives 2, by height at 1.
     /// </summary>
     public float canvasScreenScale
     {
         get
         {
-            return cs.referenceResolution.x * 1.0f / Screen.width;
+            return Mathf.Pow(2, Mathf.Lerp(Mathf.Log(cs.referenceResolution.x / Screen.width, 2), Mathf.Log(cs.referenceResolution.y / Screen.height, 2), cs.matchWidthOrHeight));
         }
     }
 
     /// <summary>
-    /// Canvas units per world unit: reference height over the camera's visible height, e.g. 1080 /
+    /// Canvas units per world unit: canvas height over the camera's visible height, e.g. 1080 /
     /// (5 * 2) = 108.
     /// </summary>
     public float canvasUnitScale
     {
         get
         {
-            return cs.referenceResolution.y / Camera.main.orthographicSize / 2;
+            return Screen.height * canvasScreenScale / Camera.main.orthographicSize / 2;
         }
     }
 

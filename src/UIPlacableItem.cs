@@ -46,7 +46,7 @@ public class UIPlacableItem : Image, IDragHandler, IPointerDownHandler, IPointer
 
             // Icon size in canvas units matches the item in the world: sprite size in world units
             // times canvas units per unit and item scale, enlarged by 10%.
-            can_dragIcon.rectTransform.sizeDelta = can_dragIcon.sprite.rect.size / can_dragIcon.sprite.pixelsPerUnit * UIManager.Instance.canvasUnitScale * m_sceneItem.transform.lossyScale * 1.1f;
+            can_dragIcon.rectTransform.sizeDelta = can_dragIcon.sprite.rect.size / can_dragIcon.sprite.pixelsPerUnit * UIManager.Instance.canvasUnitScale * (m_sceneItem ? m_sceneItem.transform.lossyScale : Vector3.one) * 1.1f;
 
             // Pointer pixels scaled into canvas units, so the anchored position suits a
             // bottom-left anchor.
@@ -83,7 +83,8 @@ public class UIPlacableItem : Image, IDragHandler, IPointerDownHandler, IPointer
         m_lastInUI = true;
         // Moves the scene item far away while it is picked up, so it disappears from the level
         // until dropped.
-        m_sceneItem.transform.position = new Vector3(2000, 2000);
+        if (m_sceneItem)
+            m_sceneItem.transform.position = new Vector3(2000, 2000);
         OnDrag(eventData);
 
         isDragging = true;

@@ -57,6 +57,9 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Abs(float f) => Math.Abs(f);
+        public static float Pow(float f, float p) => MathF.Pow(f, p);
+        public static float Log(float f, float p) => MathF.Log(f, p);
+        public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
     }
 
     public static class Time

@@ -27,6 +27,11 @@ public class JobTests : GameTest
         Assert.False(UI.img_block.raycastTarget);
         Assert.NotNull(PlacableManager.Instance.GetSceneItemByGUI(0).GetComponent<ReversePoint>());
         Assert.Null(PlacableManager.Instance.GetUIItemByGUI(1));
+
+        Resources.Load<PlacableItemList>("ItemList").items[0].prefab = null;
+        Run("click panel_ingame/btn_retry", "drag 0 100 70 1500 400");
+        Assert.NotNull(PlacableManager.Instance.GetUIItemByGUI(0));
+        Assert.Null(PlacableManager.Instance.GetSceneItemByGUI(0));
     }
 
     [Fact]
@@ -184,6 +189,8 @@ public class JobTests : GameTest
         MainScene.Build();
         Engine.Frame();
         Assert.Equal(1, UI.cs.matchWidthOrHeight);
+        Run("click panel_start/btn_start", "drag 0 100 70 1500 400");
+        Assert.Equal(1500, PlacableManager.Instance.img_drag.rectTransform.anchoredPosition.x, 2);
     }
 
     [Fact]
