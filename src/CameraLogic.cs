@@ -22,9 +22,9 @@ public class CameraLogic : MonoBehaviour
         // Z stays at -10 every frame; only x and y follow the pivot.
         Vector3 next = new Vector3(0, 0, -10);
         Vector3 pivot = Vector3.zero;
-        // Converts the item panel's height from canvas units to world units, e.g. (140 + 0) *
-        // 5 * 2 / 1080 ≈ 1.3.
-        float originPixel = (offset + UIManager.Instance.panel_itemlist.anchoredPosition.y) * m_camera.orthographicSize * 2 / (Screen.height * UIManager.Instance.canvasScreenScale);
+        // Converts the item panel's height from canvas units to world units, e.g. (140 + 0) / 108
+        // ≈ 1.3.
+        float originPixel = (offset + UIManager.Instance.panel_itemlist.anchoredPosition.y) / UIManager.Instance.canvasUnitScale;
         if (Singleton<GameLevelManager>.Instance.CurGameState == GameState.RUN)
         {
             //对准主角
