@@ -53,10 +53,10 @@ public static class Program
                 Engine.Frame();
                 break;
             case "drag":
-                Pointer(PlacableManager.Instance.GetUIItemByGUI(uint.Parse(words[1])), At(2), At(4));
+                Pointer(PlacableManager.Instance.GetUIItemByGUID(uint.Parse(words[1])), At(2), At(4));
                 break;
             case "move":
-                Pointer(PlacableManager.Instance.GetSceneItemByGUI(uint.Parse(words[1])), At(2), At(4));
+                Pointer(PlacableManager.Instance.GetSceneItemByGUID(uint.Parse(words[1])), At(2), At(4));
                 break;
             case "touch":
                 foreach (var (phase, position) in new[] { (TouchPhase.Began, At(1)), (TouchPhase.Moved, At(3)), (TouchPhase.Ended, At(3)) })
@@ -121,9 +121,9 @@ public static class Program
             + $"Expand {ui.anim_panel_ingame.GetBool("Expand")}, img_block raycastTarget {ui.img_block.raycastTarget}, canvas matchWidthOrHeight {ui.cs.matchWidthOrHeight}");
         if (!levels.levelController)
             return;
-        for (uint i = 0; PlacableManager.Instance.GetUIItemByGUI(i) is UIPlacableItem item; i++)
+        for (uint i = 0; PlacableManager.Instance.GetUIItemByGUID(i) is UIPlacableItem item; i++)
         {
-            var sceneItem = PlacableManager.Instance.GetSceneItemByGUI(i);
+            var sceneItem = PlacableManager.Instance.GetSceneItemByGUID(i);
             Console.WriteLine($"tray {i}: {(item.transform.localScale.x > 0 ? "shown" : "shrunk")}; {sceneItem.gameObject.name} at {sceneItem.transform.position}");
         }
         var layers = levels.levelController.GetComponent<LayeredScenery>().layers.Select(l => $"{l.layerRoot.gameObject.name} at x {l.layerRoot.position.x:F2}");

@@ -105,7 +105,7 @@ public class PlacableManager
         return null;
     }
 
-    public PlacableItem GetSceneItemByGUI(uint guid)
+    public PlacableItem GetSceneItemByGUID(uint guid)
     {
         foreach(var i in m_placableEntities)
         {
@@ -115,7 +115,7 @@ public class PlacableManager
         return null;
     }
 
-    public UIPlacableItem GetUIItemByGUI(uint guid)
+    public UIPlacableItem GetUIItemByGUID(uint guid)
     {
         foreach (var i in m_placableEntities)
         {

@@ -25,13 +25,13 @@ public class JobTests : GameTest
         Assert.Equal(0, Time.timeScale);
         Assert.True(UI.anim_panel_ingame.GetBool("Expand"));
         Assert.False(UI.img_block.raycastTarget);
-        Assert.NotNull(PlacableManager.Instance.GetSceneItemByGUI(0).GetComponent<ReversePoint>());
-        Assert.Null(PlacableManager.Instance.GetUIItemByGUI(1));
+        Assert.NotNull(PlacableManager.Instance.GetSceneItemByGUID(0).GetComponent<ReversePoint>());
+        Assert.Null(PlacableManager.Instance.GetUIItemByGUID(1));
 
         Resources.Load<PlacableItemList>("ItemList").items[0].prefab = null;
         Run("click panel_ingame/btn_retry", "drag 0 100 70 1500 400");
-        Assert.NotNull(PlacableManager.Instance.GetUIItemByGUI(0));
-        Assert.Null(PlacableManager.Instance.GetSceneItemByGUI(0));
+        Assert.NotNull(PlacableManager.Instance.GetUIItemByGUID(0));
+        Assert.Null(PlacableManager.Instance.GetSceneItemByGUID(0));
     }
 
     [Fact]
@@ -50,8 +50,8 @@ public class JobTests : GameTest
     public void PlaceItems_FromTheTray_BackOverIt_AndAgainFromTheScene()
     {
         Run("click panel_start/btn_start", "drag 0 100 70 1500 400");
-        var sceneItem = PlacableManager.Instance.GetSceneItemByGUI(0);
-        var trayEntry = PlacableManager.Instance.GetUIItemByGUI(0);
+        var sceneItem = PlacableManager.Instance.GetSceneItemByGUID(0);
+        var trayEntry = PlacableManager.Instance.GetUIItemByGUID(0);
         Assert.Equal(5, sceneItem.transform.position.x, 2);
         Assert.Equal(-1.3f, sceneItem.transform.position.y, 2);
         Assert.Equal(Vector3.zero, trayEntry.transform.localScale);
@@ -199,7 +199,7 @@ public class JobTests : GameTest
         Resources.Load<PlacableItemList>("ItemList").levelConfigStrs = new[] { "1:1", "2:x" };
         Run("click panel_start/btn_start");
         Assert.Contains("level placable error!", Output.ToString());
-        Assert.NotNull(PlacableManager.Instance.GetUIItemByGUI(0));
+        Assert.NotNull(PlacableManager.Instance.GetUIItemByGUID(0));
     }
 
     [Fact]

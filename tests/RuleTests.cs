@@ -41,11 +41,11 @@ public class RuleTests : GameTest
     {
         Run("click panel_start/btn_start");
         PlacableManager.Instance.InitWithItems(new uint[] { 9, 2 });
-        Assert.NotNull(PlacableManager.Instance.GetSceneItemByGUI(0).GetComponent<GameElevator>());
-        Assert.Null(PlacableManager.Instance.GetSceneItemByGUI(1));
+        Assert.NotNull(PlacableManager.Instance.GetSceneItemByGUID(0).GetComponent<GameElevator>());
+        Assert.Null(PlacableManager.Instance.GetSceneItemByGUID(1));
 
         PlacableManager.Instance.InitWithLevel(5);
-        Assert.NotNull(PlacableManager.Instance.GetSceneItemByGUI(0).GetComponent<GameElevator>());
+        Assert.NotNull(PlacableManager.Instance.GetSceneItemByGUID(0).GetComponent<GameElevator>());
     }
 
     [Fact]
