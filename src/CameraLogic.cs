@@ -8,7 +8,7 @@ public class CameraLogic : MonoBehaviour
     private Vector3 touchDelta;
     private Vector3 touchBegin;
     private Vector3 touchBeginCamPos;
-    private Vector3 lstNicePosWithouUI;
+    private Vector3 lastClampedPos;
     public int offset = 140;
     public float speed = 10;
 
@@ -24,7 +24,7 @@ public class CameraLogic : MonoBehaviour
         Vector3 pivot = Vector3.zero;
         // Converts the item panel's height from canvas units to world units, e.g. (140 + 0) / 108
         // ≈ 1.3.
-        float originPixel = (offset + UIManager.Instance.panel_itemlist.anchoredPosition.y) / UIManager.Instance.canvasUnitScale;
+        float uiHeight = (offset + UIManager.Instance.panel_itemlist.anchoredPosition.y) / UIManager.Instance.canvasUnitScale;
         if (Singleton<GameLevelManager>.Instance.CurGameState == GameState.RUN)
         {
             //对准主角
@@ -42,12 +42,12 @@ public class CameraLogic : MonoBehaviour
                     touchBegin = tc.position;
                     // Starting from the last clamped position keeps a drag that begins against a
                     // bound from jumping.
-                    touchBeginCamPos = lstNicePosWithouUI;
+                    touchBeginCamPos = lastClampedPos;
                     touchDelta = Vector3.zero;
                 }
                 if(tc.phase == TouchPhase.Ended)
                 {
-                    pivot = lstNicePosWithouUI;
+                    pivot = lastClampedPos;
                 }
                 if (tc.phase == TouchPhase.Moved)
                 {
@@ -59,7 +59,7 @@ public class CameraLogic : MonoBehaviour
             }
             else
             {
-                pivot = lstNicePosWithouUI;
+                pivot = lastClampedPos;
             }
         }
 
@@ -71,11 +71,11 @@ public class CameraLogic : MonoBehaviour
         float left = levelBounds.center.x - levelBounds.extents.x;
         float right = levelBounds.center.x + levelBounds.extents.x;
         float top = levelBounds.center.y + levelBounds.extents.y;
-        // Bottom is then lowered by originPixel so the level's lower edge can sit above the item
+        // Bottom is then lowered by uiHeight so the level's lower edge can sit above the item
         // panel.
         float bottom = levelBounds .center.y - levelBounds.extents.y;
         //除去UI和高度
-        bottom -= originPixel;
+        bottom -= uiHeight;
         
         //镜头目前边界
         float currLeft = pivot.x - m_camera.orthographicSize * Screen.width / Screen.height;
@@ -101,7 +101,7 @@ public class CameraLogic : MonoBehaviour
 
         // The clamped target is stored so drags resume from inside the bounds; smoothing uses
         // unscaled time so it still moves while timeScale is 0.
-        lstNicePosWithouUI = next;
+        lastClampedPos = next;
         //为了移动平滑线增加插值
         transform.position += (next - transform.position) * speed * Time.unscaledDeltaTime;
     }
