@@ -72,7 +72,7 @@ public class LevelPlacableConfig
         {
             // Any empty or non-numeric id, as in "3:1,,2", fails the whole string.
             var ids = placableStr.Split(',');
-            var lstPlacables = new System.Collections.Generic.List<uint>();
+            var lstPlacables = new List<uint>();
             foreach(var i in ids)
             {
                 uint res;

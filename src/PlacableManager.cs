@@ -15,7 +15,7 @@ public class PlacableManager
     private static PlacableManager m_instance;
 
     /// <summary>
-    /// Built on first access, so Camera.main, UIManager and the named scene objects must exist by
+    /// Built on first access, so Camera.main and the named scene objects must exist by
     /// then.
     /// </summary>
     public static PlacableManager Instance
@@ -43,8 +43,6 @@ public class PlacableManager
 
     private PlacableManager()
     {
-        var ui = UIManager.Instance;
-
         m_camera = Camera.main;
         // The raycaster lets scene sprites with 2D colliders receive pointer events.
         if (!m_camera.gameObject.GetComponent<Physics2DRaycaster>())

@@ -1,4 +1,5 @@
 using MoreMountains.CorgiEngine;
+using MoreMountains.Tools;
 using UnityEngine;
 
 /// <summary>
@@ -17,33 +18,33 @@ public class PlayerLevelBounds : CharacterLevelBounds
         _boxCollider = GetComponent<BoxCollider2D>();
 
         // Without a level manager or controller, _bounds keeps whatever value it already had.
-        if (MoreMountains.Tools.Singleton<GameLevelManager>.Instance != null
-            && MoreMountains.Tools.Singleton<GameLevelManager>.Instance.levelController != null)
+        if (Singleton<GameLevelManager>.Instance != null
+            && Singleton<GameLevelManager>.Instance.levelController != null)
         {
-            _bounds = MoreMountains.Tools.Singleton<GameLevelManager>.Instance.levelController.LevelBounds;
+            _bounds = Singleton<GameLevelManager>.Instance.levelController.LevelBounds;
         }
     }
 
     /// <summary>
     /// Behaviors other than Kill and Constrain are ignored.
     /// </summary>
-    protected override void ApplyBoundsBehavior(BoundsBehavior behavior, UnityEngine.Vector2 constrainedPosition)
+    protected override void ApplyBoundsBehavior(BoundsBehavior behavior, Vector2 constrainedPosition)
     {
-        if (_character == null || MoreMountains.Tools.Singleton<GameLevelManager>.Instance == null)
+        if (_character == null || Singleton<GameLevelManager>.Instance == null)
         {
             return;
         }
 
         // Bounds only act while the run is live, so the hero can leave them during edit mode
         // without dying.
-        if (MoreMountains.Tools.Singleton<GameLevelManager>.Instance.CurGameState != GameState.RUN)
+        if (Singleton<GameLevelManager>.Instance.CurGameState != GameState.RUN)
         {
             return;
         }
 
         if (behavior == BoundsBehavior.Kill)
         {
-            MoreMountains.Tools.Singleton<GameLevelManager>.Instance.PlayerDied();
+            Singleton<GameLevelManager>.Instance.PlayerDied();
             return;
         }
 

@@ -50,8 +50,7 @@ public class UIPlacableItem : Image, IDragHandler, IPointerDownHandler, IPointer
 
             // Pointer pixels scaled into canvas units, so the anchored position suits a
             // bottom-left anchor.
-            UnityEngine.Vector3 position = eventData.position * UIManager.Instance.canvasScreenScale;
-            can_dragIcon.rectTransform.anchoredPosition = position;
+            can_dragIcon.rectTransform.anchoredPosition = eventData.position * UIManager.Instance.canvasScreenScale;
         }
 
         if (PlacableManager.Instance.IsInUIArea(eventData.position))
@@ -104,11 +103,10 @@ public class UIPlacableItem : Image, IDragHandler, IPointerDownHandler, IPointer
         if (m_sceneItem && !PlacableManager.Instance.IsInUIArea(eventData.position))
         {
             //放场景中位置
-            UnityEngine.Vector3 worldPos = m_camera.ScreenToWorldPoint(eventData.position);
-            UnityEngine.Vector3 tmpPos = m_sceneItem.transform.position;
+            Vector3 worldPos = m_camera.ScreenToWorldPoint(eventData.position);
 
             // Keeps the item's own z so its draw depth and the camera distance stay as they were.
-            m_sceneItem.transform.position = new Vector3(worldPos.x, worldPos.y, tmpPos.z);
+            m_sceneItem.transform.position = new Vector3(worldPos.x, worldPos.y, m_sceneItem.transform.position.z);
         }
 
         isDragging = false;
