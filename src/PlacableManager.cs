@@ -15,8 +15,7 @@ public class PlacableManager
     private static PlacableManager m_instance;
 
     /// <summary>
-    /// Built on first access, so Camera.main and the named scene objects must exist by
-    /// then.
+    /// Built on first access, so Camera.main and the named scene objects must exist by then.
     /// </summary>
     public static PlacableManager Instance
     {
