@@ -3,7 +3,7 @@ using MoreMountains.Tools;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules and error paths that the jobs rest on.</summary>
+/// <summary>The rules and error paths that the gameplay rests on.</summary>
 public class RuleTests : GameTest
 {
     [Fact]

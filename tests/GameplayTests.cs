@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job, played through the typed commands.</summary>
-public class JobTests : GameTest
+/// <summary>One test for each thing the game does, played through the typed commands.</summary>
+public class GameplayTests : GameTest
 {
     [Fact]
     public void Launch_ShowsHomeWithInterfaceMusic()
