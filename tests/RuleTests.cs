@@ -49,7 +49,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void TrayArea_EndsAtTheScrollViewsHeight_ScaledByScreenWidth()
+    public void TrayArea_EndsAtTheScrollViewsHeight_InCanvasUnits()
     {
         Run("click panel_start/btn_start");
         Assert.True(PlacableManager.Instance.IsInUIArea(new Vector3(0, 140)));
